@@ -103,6 +103,7 @@ using System.Linq;
 
    public void PlayMenuMusic() {
         audioSource.clip = clips[UnityEngine.Random.Range(0,clips.Length)];
+        audioSource.volume = 1;
         audioSource.Play();
    }
    
@@ -124,8 +125,8 @@ using System.Linq;
        creatorInstance = Instantiate(creatorPrefab);
        // Grid side grows with log2 of line count: 16 lines gives 40 by 40.
        creatorInstance.size = new IntVector2(Mathf.Log(lines.Length, 2)*10, Mathf.Log(lines.Length, 2)*10);
-       // One progress step per generation plus one per line.
-       totalProgress = creatorInstance.generations + lines.Length;
+       // One progress step per generation plus one per monument.
+       totalProgress = creatorInstance.generations + lines.Length - 1;
        currentProgress = 0;
        yield return StartCoroutine(creatorInstance.Generate());
        monuments = new List<Monument>();

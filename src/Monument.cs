@@ -38,6 +38,8 @@ using System.Collections;
         hasClip = true;
         play = _play;
         gameObject.name = gameObject.name + " + Clip (" + clip.name + ")";
+        audioSource.volume = _play ? 0.6f : 0;
+        audioSource.Play();
    }
 
    public void Generate(int[] lengths) {
