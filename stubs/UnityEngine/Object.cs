@@ -29,7 +29,7 @@ namespace UnityEngine;
    /// Clones the whole hierarchy with its components; references into it point into the clone.
    /// </summary>
    public static T Instantiate<T>(T original) where T : Object {
-       GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+       GameObject source = GameObjectOf(original);
        var map = new Dictionary<Object, Object>();
        GameObject root = Clone(source, map);
        root.name = source.name + "(Clone)";
@@ -47,8 +47,12 @@ namespace UnityEngine;
 
    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
        T copy = Instantiate(original);
-       (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform.position = position;
+       GameObjectOf(copy).transform.position = position;
        return copy;
+   }
+
+   static GameObject GameObjectOf(Object obj) {
+       return obj as GameObject ?? ((Component)obj).gameObject;
    }
 
    static GameObject Clone(GameObject source, Dictionary<Object, Object> map) {
