@@ -37,6 +37,8 @@ using System.Linq;
        Destroy(creatorInstance.gameObject);
        Destroy(splineInstance.gameObject);
        Destroy(decoratorInstance.gameObject);
+       // Ends the game's fades, so the menu music's fade-out can't silence it again.
+       StopAllCoroutines();
        PlayMenuMusic();
    }
 

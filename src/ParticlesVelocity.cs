@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
   public class ParticlesVelocity : MonoBehaviour {
    /// <summary>
-   /// Every instance registers in Start and never leaves, so entries can outlive their objects.
+   /// Every instance registers in Start and leaves when destroyed.
    /// </summary>
    public static List<ParticlesVelocity> particlesVelocities = new List<ParticlesVelocity>();
 
@@ -48,6 +48,10 @@ using System.Collections.Generic;
 
      void Start() {
            particlesVelocities.Add(this);
+     }
+
+     void OnDestroy() {
+           particlesVelocities.Remove(this);
      }
 
    void LateUpdate () {

@@ -154,7 +154,7 @@ using System.Collections.Generic;
                // Fills the dead run between the two live bounds on this row.
                for (int x = right.position.x; x < left.position.x; x++) {
                    Chunk cave2 = GetChunk(x, adding.position.y);
-                   if (!cave2.alive) {
+                   if (!cave2.alive && !cave2.processed) {
                        cave.Add(cave2);
                        // Pulls the cell from any earlier cave so each cell belongs to one cave.
                        RemoveFromCave(cave2);

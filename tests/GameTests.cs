@@ -197,16 +197,18 @@ using Xunit;
    [Fact]
    public void CancelQuitsToTheMenuWithItsMusic() {
        Start();
-       Begin();
+       scene.generator.StartCoroutine(scene.generator.BeginGame(Poem));
+       // Loaded, but the menu music is still fading out.
+       EngineLoop.Step(40);
        WorldCreator creator = Find<WorldCreator>();
        BezierSpline spline = Find<BezierSpline>();
        SplineDecorator decorator = Find<SplineDecorator>();
-       EngineLoop.Step(60);
        StringWriter output = Capture();
        Input.buttonsDown.Add("Cancel");
        EngineLoop.Step(1);
        Assert.True(PlayerController.player == null && creator == null && spline == null && decorator == null);
        Assert.Contains("[Generator] plays ", output.ToString());
+       EngineLoop.Step(60);
        Assert.Equal(1f, scene.generator.audioSource.volume);
    }
 
@@ -291,7 +293,7 @@ using Xunit;
    }
 
    [Fact]
-   public void CellsAreBornWithSixSurviveWithThreeAndTheBorderIsWalled() {
+   public void CellsAreBornWithSixSurviveWithThreeTheBorderIsWalledAndCavesHoldEachCellOnce() {
        Start();
        scene.generator.creatorPrefab.chunkPrefab.aliveChance = 1;
        WorldCreator creator = Object.Instantiate(scene.generator.creatorPrefab);
@@ -305,6 +307,16 @@ using Xunit;
        Assert.False(Evaluated(creator, 2, 2, true, 2));
        Assert.True(Evaluated(creator, 0, 2, false, 0));
        Assert.Same(creator.GetChunk(0, 4), creator.GetChunk(-1, 7));
+       // A dead block three wide and two rows high becomes one cave of its six cells.
+       foreach (Chunk cell in creator.GetComponentsInChildren<Chunk>())
+           cell.Revive();
+       for (int x = 1; x < 4; x++) {
+           creator.GetChunk(x, 1).Kill();
+           creator.GetChunk(x, 2).Kill();
+       }
+       typeof(WorldCreator).GetMethod("FloodFill", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(creator, new object[] { creator.GetChunk(1, 1) });
+       var caves = (List<List<Chunk>>)typeof(WorldCreator).GetField("caves", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(creator);
+       Assert.Equal(6, caves.Last().Count);
    }
 
    /// <summary>

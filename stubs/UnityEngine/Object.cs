@@ -124,8 +124,11 @@ namespace UnityEngine;
    internal void Remove() {
        destroyed = true;
        EngineLoop.objects.Remove(this);
-       foreach (Component component in components)
+       foreach (Component component in components) {
            component.destroyed = true;
+           if (component is Behaviour behaviour)
+               EngineLoop.Call(behaviour, "OnDestroy");
+       }
        foreach (Transform child in transform.children)
            child.gameObject.Remove();
    }
@@ -165,6 +168,11 @@ namespace UnityEngine;
        if (!coroutine.done)
            EngineLoop.coroutines.Add(coroutine);
        return coroutine;
+   }
+
+   public void StopAllCoroutines() {
+       foreach (Coroutine coroutine in EngineLoop.coroutines.Where(c => c.owner == this))
+           coroutine.done = true;
    }
 
    public static void print(object message) {
@@ -275,7 +283,7 @@ namespace UnityEngine;
            Call(live, "FixedUpdate");
            Call(live, "Update");
            foreach (Coroutine coroutine in coroutines.ToArray()) {
-               if (coroutine.owner.destroyed)
+               if (coroutine.done || coroutine.owner.destroyed)
                    coroutine.done = true;
                else if (coroutine.waitingFor == null || coroutine.waitingFor.done)
                    coroutine.Step();
@@ -293,7 +301,7 @@ namespace UnityEngine;
        }
    }
 
-   static void Call(Behaviour behaviour, string callback) {
+   internal static void Call(Behaviour behaviour, string callback) {
        var key = (behaviour.GetType(), callback);
        if (!callbacks.TryGetValue(key, out MethodInfo method))
            callbacks[key] = method = key.Item1.GetMethod(callback, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
