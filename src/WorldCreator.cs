@@ -143,31 +143,31 @@ using System.Collections.Generic;
            while (queued.Count > 0) {
                Chunk adding = queued[0];
                queued.RemoveAt(0);
-               Chunk left = adding;
                Chunk right = adding;
-               while (!left.alive) {
-                   left = GetChunk(left.position.x+1, left.position.y);
-               }
+               Chunk left = adding;
                while (!right.alive) {
-                   right = GetChunk(right.position.x-1, right.position.y);
+                   right = GetChunk(right.position.x+1, right.position.y);
+               }
+               while (!left.alive) {
+                   left = GetChunk(left.position.x-1, left.position.y);
                }
                // Fills the dead run between the two live bounds on this row.
-               for (int x = right.position.x; x < left.position.x; x++) {
-                   Chunk cave2 = GetChunk(x, adding.position.y);
-                   if (!cave2.alive && !cave2.processed) {
-                       cave.Add(cave2);
+               for (int x = left.position.x; x < right.position.x; x++) {
+                   Chunk cell = GetChunk(x, adding.position.y);
+                   if (!cell.alive && !cell.processed) {
+                       cave.Add(cell);
                        // Pulls the cell from any earlier cave so each cell belongs to one cave.
-                       RemoveFromCave(cave2);
-                       cave2.hasCave = true;
-                       cave2.processed = true;
-                       if (!GetChunk(cave2.position.x, cave2.position.y + 1).processed) {
+                       RemoveFromCave(cell);
+                       cell.hasCave = true;
+                       cell.processed = true;
+                       if (!GetChunk(cell.position.x, cell.position.y + 1).processed) {
                            // Removed before re-adding so a cell is queued once.
-                           queued.Remove(GetChunk(cave2.position.x, cave2.position.y + 1));
-                           queued.Add(GetChunk(cave2.position.x, cave2.position.y + 1));
+                           queued.Remove(GetChunk(cell.position.x, cell.position.y + 1));
+                           queued.Add(GetChunk(cell.position.x, cell.position.y + 1));
                        }
-                       if (!GetChunk(cave2.position.x, cave2.position.y - 1).processed) {
-                           queued.Remove(GetChunk(cave2.position.x, cave2.position.y - 1));
-                           queued.Add(GetChunk(cave2.position.x, cave2.position.y - 1));
+                       if (!GetChunk(cell.position.x, cell.position.y - 1).processed) {
+                           queued.Remove(GetChunk(cell.position.x, cell.position.y - 1));
+                           queued.Add(GetChunk(cell.position.x, cell.position.y - 1));
                        }
                    }
                }
