@@ -76,7 +76,7 @@ using System.Linq;
    /// </summary>
    public Monument MakeMonument(string line) {
        string[] words = line.Split(' ');
-       monumentInstance = Instantiate(monumentPrefab) as Monument;
+       monumentInstance = Instantiate(monumentPrefab);
        monumentInstance.transform.parent = transform;
        monumentInstance.Generate(words.Select((word) => {
            return word.Length;

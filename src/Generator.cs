@@ -104,7 +104,7 @@ using System.Linq;
    }
 
    public void PlayMenuMusic() {
-        audioSource.clip = clips[UnityEngine.Random.Range(0,clips.Length)];
+        audioSource.clip = clips[Random.Range(0,clips.Length)];
         audioSource.volume = 1;
         audioSource.Play();
    }
@@ -145,7 +145,7 @@ using System.Linq;
                monuments.Add(monument);
            currentProgress += 1;
            splineInstance.SetControlPoint(i - 1, cube.transform.position + Vector3.up * heights[Random.Range(0, heights.Length)]);
-           loadingText.text = "Loading... " + Mathf.Floor(((float)currentProgress/(float)totalProgress)*100) + "%";
+           loadingText.text = "Loading... " + Mathf.Floor(((float)currentProgress/totalProgress)*100) + "%";
        }
        decoratorInstance = Instantiate(decoratorPrefab);
        decoratorInstance.frequency = lines.Length;
@@ -153,7 +153,7 @@ using System.Linq;
        yield return null;
        // Spacing of decorations; read a frame after setting frequency, once the children exist.
        decoratorInstance.interval = (lines.Length * 6f) / decoratorInstance.transform.childCount;
-       playerInstance = Instantiate(playerPrefab, creatorInstance.randomDeadChunk.transform.position + new Vector3(0, 2, 0), Quaternion.identity) as PlayerController;
+       playerInstance = Instantiate(playerPrefab, creatorInstance.randomDeadChunk.transform.position + new Vector3(0, 2, 0), Quaternion.identity);
        clips = clips.OrderBy(x => Random.value).ToArray();
        // i only advances on an unused monument, so each clip lands on a distinct one; stops when
        // clips or monuments run out.

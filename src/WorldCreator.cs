@@ -45,7 +45,7 @@ using System.Collections.Generic;
        for (int i = 0; i < generations; i++) {
            yield return null;
            Generator.generator.currentProgress+=1;
-           Generator.generator.loadingText.text = "Loading... " + Mathf.Floor(((float)Generator.generator.currentProgress/(float)Generator.generator.totalProgress)*100) + "%";
+           Generator.generator.loadingText.text = "Loading... " + Mathf.Floor(((float)Generator.generator.currentProgress/Generator.generator.totalProgress)*100) + "%";
            for (int x = 0; x < size.x; x++) {
                for (int y = 0; y < size.y; y++) {
                    // Updated in place, so later cells see already-updated neighbours within the
