@@ -140,11 +140,11 @@ using System.Linq;
        for (int i = 1; i < lines.Length; i++) { 
             yield return null;
            // Must be a dead cell so the monument stands on visible ground.
-           Chunk cube = creatorInstance.randomDeadChunk;
-               Monument monument = cube.MakeMonument(lines[i]);
+           Chunk chunk = creatorInstance.randomDeadChunk;
+               Monument monument = chunk.MakeMonument(lines[i]);
                monuments.Add(monument);
            currentProgress += 1;
-           splineInstance.SetControlPoint(i - 1, cube.transform.position + Vector3.up * heights[Random.Range(0, heights.Length)]);
+           splineInstance.SetControlPoint(i - 1, chunk.transform.position + Vector3.up * heights[Random.Range(0, heights.Length)]);
            loadingText.text = "Loading... " + Mathf.Floor(((float)currentProgress/totalProgress)*100) + "%";
        }
        decoratorInstance = Instantiate(decoratorPrefab);
