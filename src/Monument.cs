@@ -48,7 +48,7 @@ using System.Collections;
            GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
            cube.transform.parent = transform;
            // First cube sits at 0; each later one is placed 0.5 to 1 above the last one's world y.
-           cube.transform.localPosition = new Vector3(Random.Range(-0.5f, 0.5f), i > 0 ? (cubes[i - 1].transform.position.y + Random.Range(0.5f, 1f)) : i, Random.Range(-0.5f, 0.5f));
+           cube.transform.localPosition = new Vector3(Random.Range(-0.5f, 0.5f), i > 0 ? (cubes[i - 1].transform.position.y + Random.Range(0.5f, 1f)) : 0, Random.Range(-0.5f, 0.5f));
            // Integer division: words under 10 letters add no width.
            cube.transform.localScale += new Vector3(Random.Range(-lengths[i]/10, lengths[i]/10), 0, Random.Range(-lengths[i]/10, lengths[i]/10));
            cubes[i] = cube;
@@ -73,6 +73,6 @@ using System.Collections;
 
    void Update() {
        if (!vanishing)
-           transform.localPosition = new Vector3(0, 0, 0);
+           transform.localPosition = Vector3.zero;
    }
 }
