@@ -36,7 +36,7 @@ using System.Linq;
            Vector3 player = PlayerController.player.transform.position;
            player.y = transform.position.y;
            // Dead cells sink with distance from the player: power 2 and maxDistance 15 give
-           // distance 3 a factor of 0.6, so y is -9; the factor is not clamped to 1 here.
+           // distance 3 a factor of 0.6, so y is -9; Lerp clamps the factor, so y stops at minY.
            float y = Mathf.Lerp(0, minY, Mathf.Pow(Vector3.Distance(transform.position, player), power) / maxDistance);
            transform.position = new Vector3(transform.position.x, y, transform.position.z);
            transform.GetChild(0).gameObject.SetActive(particles && rend.enabled);
